@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class ButtonState : MonoBehaviour 
 {
+	public enum STATE { STATIC = 1, PRESSED = 2 }
+	
 	public bool	m_bPressed;
 	public int m_state = 1;
 	
@@ -46,6 +48,11 @@ public class ButtonState : MonoBehaviour
 		}
 		
 		m_bPressed = false;
+	}
+	
+	public void SetState(STATE state)
+	{
+		SetState((int) state);
 	}
 	
 	public void SetState(int state)
