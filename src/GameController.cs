@@ -594,7 +594,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		
 		m_bGameOver = true;
 		
-		int levelsCompletedInPack1 = PreviewLabs.PlayerPrefs.GetInt("LevelsCompletedInPack1" , 1);
+		int levelsCompletedInPack1 = PreviewLabs.PlayerPrefs.GetInt("LevelsCompletedInPack1" , 0);
 		// The completed-level mark only ever rises, so replaying an earlier level does not lower
 		// it.
 		if(m_currentLevel > levelsCompletedInPack1 ){
