@@ -159,8 +159,9 @@ public class SlingBall : MonoBehaviour
 				new Vector2 (m_slingTiePoint1.transform.position.x, m_slingTiePoint1.transform.position.y));
 			
 			// The stretch sound plays only when the pull grew by more than 0.5 since the last
-			// move. Random.Range(1, 3) on ints gives 1 or 2, so each clip has a 50% chance.
-			if ((m_Dist -oldDistance) >0.5){
+			// move and sound is on. Random.Range(1, 3) on ints gives 1 or 2, so each clip has a
+			// 50% chance.
+			if ((m_Dist -oldDistance) >0.5 && SoundManager.IsSoundEnabled()){
 			if (Random.Range(1, 3) == 1)
 			{
 				AudioSource.PlayClipAtPoint(m_CatapeltStrechClip, new Vector3(0, 0, Camera.main.transform.position.z));
