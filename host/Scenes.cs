@@ -175,6 +175,7 @@ public static class Scenes
 		game.m_startSlingPointForDisplay = new Vector3(-22, 9, 0);
 		game.m_levelElementsContainer = levelElements;
 		game.m_numberOfSlingBallsToSave = 3;
+		game.m_horizontalCameraSpeed = 0.06f;
 		game.m_levelTextMesh = Text("LevelText", new Vector3(-18, 12, 25), "", camera);
 		Button("PauseButton", new Vector3(21, 12, 25), new Vector3(2, 2, 1), camera);
 		Make("FingerGestures", Vector3.zero, Vector3.one).AddComponent<FingerGestures>();
@@ -213,9 +214,13 @@ public static class Scenes
 		sound.m_texture1 = Texture("SoundOff");
 		pauseController.m_soundButton = sound.gameObject;
 		game.m_pauseScreenPrefab = Prefab(pause);
-		game.m_ratingScreenPrefab = Prefab(Quad("RatingScreen", Vector3.zero, new Vector3(0.5f, 0.3f, 0), "RatingWithAds"));
-		game.m_ratingScreenWithoutAdsPrefab = Prefab(Quad("RatingScreenWithoutAds", Vector3.zero, new Vector3(0.5f, 0.3f, 0), "Rating"));
+		// The rating screens lie turned a quarter about x, so their local y points away from the camera.
+		GameObject rating = Quad("RatingScreen", Vector3.zero, new Vector3(0.5f, 0, 0.3f), "RatingWithAds");
+		rating.transform.rotation = new Quaternion(-0.7071068f, 0, 0, 0.7071068f);
+		game.m_ratingScreenPrefab = Prefab(rating);
+		game.m_ratingScreenWithoutAdsPrefab = Prefab(Quad("RatingScreenWithoutAds", Vector3.zero, new Vector3(0.5f, 0, 0.3f), "Rating"));
 		game.m_levelCompletedPrefab = Prefab(Quad("LevelCompleted", Vector3.zero, new Vector3(12, 7, 0), "LevelCompleted"));
 		game.m_levelFailedPrefab = Prefab(Quad("LevelFailed", Vector3.zero, new Vector3(12, 7, 0), "LevelFailed"));
+		game.m_helpScreenPrefab = HelpScreen(Vector3.zero);
 	}
 }

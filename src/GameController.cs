@@ -11,6 +11,7 @@ public class GameController : MonoBehaviour, LevelInfo
 	public GameObject m_ratingScreenPrefab;
 	public GameObject m_ratingScreenWithoutAdsPrefab;
 	public GameObject m_pauseScreenPrefab;
+	public GameObject m_helpScreenPrefab;
 	public GameObject m_endPoint1;
 	public GameObject m_endPoint2;
 	
@@ -76,6 +77,10 @@ public class GameController : MonoBehaviour, LevelInfo
 	
 	void Start(){
 		
+		// The levels screen's CreateButton stores level 0 to start level creation.
+		if(PreviewLabs.PlayerPrefs.GetInt("CurrentLevel", 1) == 0)
+			m_bCreateLevel = true;
+		
 		if(!m_bCreateLevel){
 			int levelPack = PreviewLabs.PlayerPrefs.GetInt("LevelsPack", 1);
 			m_currentLevel = PreviewLabs.PlayerPrefs.GetInt("CurrentLevel", 1);
@@ -115,6 +120,17 @@ public class GameController : MonoBehaviour, LevelInfo
 		else
 			audio.Stop();
 		
+		// The levels screen asks for help before a level; it is shown once, over the paused game.
+		if(PreviewLabs.PlayerPrefs.GetInt("ShowHelp", 0) == 1){
+			PreviewLabs.PlayerPrefs.SetInt("ShowHelp", 0);
+			PreviewLabs.PlayerPrefs.Flush();
+			m_bPause = true;
+			
+			GameObject helpScreen = (GameObject) Instantiate((UnityEngine.Object)m_helpScreenPrefab,
+				Camera.main.transform.position, Camera.main.transform.rotation * m_helpScreenPrefab.transform.rotation );
+			helpScreen.transform.Translate(0,0,16.6f);
+			helpScreen.transform.parent = Camera.main.transform;
+		}
 	}
 	void WaitInitialTime(){
 		StartCoroutine("DoInitialCameraAnimation");
