@@ -22,7 +22,8 @@ public static class Commands
 		Engine.Frame();
 	}
 
-	// Runs one command; false once the program should end.
+	// Runs one command; false once the program should end. Input lasts one frame, and one more
+	// frame lets what it made start.
 	public static bool Execute(string line)
 	{
 		line = line.Trim();
@@ -42,11 +43,11 @@ public static class Commands
 				return Pointer(rest, TouchPhase.Ended);
 			case "cancel":
 				Input.SetTouches(new Touch { position = s_pointer, phase = TouchPhase.Canceled });
-				Engine.Frame();
+				Engine.Run(2 * Time.deltaTime);
 				return true;
 			case "key":
 				Input.SetKey((KeyCode) Enum.Parse(typeof(KeyCode), rest));
-				Engine.Frame();
+				Engine.Run(2 * Time.deltaTime);
 				return true;
 			case "pinch":
 				Pinch(float.Parse(rest));
@@ -93,7 +94,7 @@ public static class Commands
 			Input.SetTouches(new Touch { position = s_pointer, phase = phase });
 		else
 			Input.SetMouse(s_pointer, phase == TouchPhase.Began, phase == TouchPhase.Ended);
-		Engine.Frame();
+		Engine.Run(2 * Time.deltaTime);
 		return true;
 	}
 
@@ -125,7 +126,7 @@ public static class Commands
 		TouchPhase[] phases = { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended };
 		for (int i = 0; i < 3; i++)
 		{
-			float gap = 100 + (i > 0 ? delta : 0);
+			float gap = Math.Max(100, 100 - delta) + (i > 0 ? delta : 0);
 			Input.SetTouches(new Touch { position = new Vector2(400, 240 - gap / 2), phase = phases[i] },
 				new Touch { position = new Vector2(400, 240 + gap / 2), phase = phases[i] });
 			Engine.Frame();
