@@ -19,8 +19,8 @@ public class LockedInfoScreenController : MonoBehaviour {
 		// Check back button
 		if( Input.GetKeyDown( KeyCode.Escape ) )
 		{	
-			// Escape closes only the notice. The level screen stays paused, because
-			// ContinueFromPausedState is not called here.
+			// Escape closes the notice and lets the level screen take input again.
+			GameObject.FindGameObjectWithTag( "LevelsController" ).GetComponent<LevelsController>().ContinueFromPausedState();
 			DestroyObject( gameObject );
 		}	
 		
