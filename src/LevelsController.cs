@@ -386,8 +386,6 @@ public class LevelsController : MonoBehaviour {
 		for( int i = 0; i < buttonObjects.Length; i++ )
 		{
 			buttonObjects[i].GetComponent<ButtonState>().TouchUp();
-			// This break means only the first tagged button is released.
-			break;
 		}
 	}
 	
@@ -428,9 +426,6 @@ public class LevelsController : MonoBehaviour {
 		for( int i = 0; i < buttonObjects.Length; i++ )
 		{
 			buttonObjects[i].GetComponent<ButtonState>().TouchUp();
-			// Only the first tagged button is released. m_button is then released separately
-			// below.
-			break;
 		}
 		
 		if( m_button )
