@@ -95,9 +95,6 @@ public static class Scenes
 	{
 		Camera(-10);
 		Text("Title", new Vector3(0, 4.5f, 0), "Choose a level");
-		Button("BackButton", new Vector3(-8, 4.5f, -0.2f), new Vector3(1.5f, 1, 1));
-		Button("CreateButton", new Vector3(8, 4.5f, -0.2f), new Vector3(1.5f, 1, 1));
-
 		LevelsController levels = Make("LevelsController", Vector3.zero, Vector3.one, null, "LevelsController").AddComponent<LevelsController>();
 		levels.m_buttonAudioClip = new AudioClip("ButtonClick");
 		levels.m_completedImage = Texture("LevelCompleted");
@@ -122,6 +119,8 @@ public static class Scenes
 			}
 			levels.m_levelImages[i] = page;
 		}
+		Button("BackButton", new Vector3(-8, 4.5f, -0.2f), new Vector3(1.5f, 1, 1));
+		Button("CreateButton", new Vector3(8, 4.5f, -0.2f), new Vector3(1.5f, 1, 1));
 
 		GameObject loading = Quad("LoadingScreen", new Vector3(0, 0, -5), new Vector3(10, 6, 0), "Loading");
 		loading.AddComponent<LoadingScreenController>();
