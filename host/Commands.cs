@@ -34,13 +34,18 @@ public static class Commands
 		switch (words[0])
 		{
 			case "click":
-				return Pointer(rest, TouchPhase.Began) && Pointer(rest, TouchPhase.Ended);
+				if (Pointer(rest, TouchPhase.Began))
+					Pointer(rest, TouchPhase.Ended);
+				return true;
 			case "down":
-				return Pointer(rest, TouchPhase.Began);
+				Pointer(rest, TouchPhase.Began);
+				return true;
 			case "move":
-				return Pointer(rest, TouchPhase.Moved);
+				Pointer(rest, TouchPhase.Moved);
+				return true;
 			case "up":
-				return Pointer(rest, TouchPhase.Ended);
+				Pointer(rest, TouchPhase.Ended);
+				return true;
 			case "cancel":
 				Input.SetTouches(new Touch { position = s_pointer, phase = TouchPhase.Canceled });
 				Engine.Run(2 * Time.deltaTime);
@@ -73,7 +78,8 @@ public static class Commands
 		}
 	}
 
-	// A target is "X Y" in screen pixels or the name of an object in the scene.
+	// A target is "X Y" in screen pixels or the name of an object in the scene; false when
+	// there is no such object.
 	static bool Pointer(string target, TouchPhase phase)
 	{
 		string[] xy = target.Split(' ');
@@ -86,7 +92,7 @@ public static class Commands
 			if (!go)
 			{
 				Console.WriteLine("no object " + target);
-				return true;
+				return false;
 			}
 			s_pointer = Camera.main.WorldToScreenPoint(go.transform.position);
 		}
