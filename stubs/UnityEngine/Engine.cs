@@ -15,6 +15,12 @@ namespace UnityEngine
 		static List<KeyValuePair<float, GameObject>> s_destroys = new List<KeyValuePair<float, GameObject>>();
 		static string s_levelToLoad;
 
+		// The objects in play: prefabs stay out, and a destroyed object leaves the list.
+		internal static List<GameObject> SceneObjects()
+		{
+			return s_objects.FindAll(o => !o.m_prefab);
+		}
+
 		// Builds the objects of the named scene; the host sets it.
 		public static Action<string> SceneBuilder;
 
@@ -27,9 +33,8 @@ namespace UnityEngine
 			s_destroys.Clear();
 			Console.WriteLine("scene " + name);
 			SceneBuilder(name);
-			foreach (GameObject go in s_objects.ToArray())
-				if (!go.m_prefab && go.transform.parent == null)
-					Wake(go);
+			foreach (GameObject go in Roots())
+				Wake(go);
 		}
 
 		// A prefab stays out of the scene: it gets no messages and nothing finds or hits it.
@@ -71,11 +76,10 @@ namespace UnityEngine
 		static List<MonoBehaviour> Behaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject go in s_objects.ToArray())
-				if (!go.m_prefab && !go.m_destroyed)
-					foreach (Component c in go.m_components)
-						if (c is MonoBehaviour)
-							list.Add((MonoBehaviour) c);
+			foreach (GameObject go in SceneObjects())
+				foreach (Component c in go.m_components)
+					if (c is MonoBehaviour)
+						list.Add((MonoBehaviour) c);
 			return list;
 		}
 
@@ -125,8 +129,8 @@ namespace UnityEngine
 			foreach (KeyValuePair<float, Action> p in due)
 				p.Value();
 
-			foreach (GameObject go in s_objects.ToArray())
-				if (!go.m_prefab && !go.m_destroyed && go.rigidbody)
+			foreach (GameObject go in SceneObjects())
+				if (go.rigidbody)
 					go.rigidbody.Step();
 
 			foreach (KeyValuePair<float, GameObject> p in s_destroys.FindAll(p => p.Key <= Time.time))
@@ -169,7 +173,7 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Roots()
 		{
-			return s_objects.FindAll(o => !o.m_prefab && o.transform.parent == null);
+			return SceneObjects().FindAll(o => o.transform.parent == null);
 		}
 	}
 

@@ -175,11 +175,10 @@ namespace UnityEngine
 	{
 		internal static IEnumerable<Collider> Colliders()
 		{
-			foreach (GameObject go in Engine.s_objects.ToArray())
-				if (!go.m_prefab && !go.m_destroyed)
-					foreach (Component c in go.m_components)
-						if (c is Collider && ((Collider) c).enabled)
-							yield return (Collider) c;
+			foreach (GameObject go in Engine.SceneObjects())
+				foreach (Component c in go.m_components)
+					if (c is Collider && ((Collider) c).enabled)
+						yield return (Collider) c;
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
