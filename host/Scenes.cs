@@ -74,7 +74,8 @@ public static class Scenes
 
 	static GameObject HelpScreen(Vector3 position)
 	{
-		GameObject help = Quad("HelpScreen", position, new Vector3(14, 8, 0), "HelpScreen");
+		GameObject help = Quad("HelpScreen", position, new Vector3(34, 20, 0), "HelpScreen");
+		help.AddComponent<BoxCollider>();
 		help.AddComponent<HelpScreenController>().m_buttonAudioClip = new AudioClip("ButtonClick");
 		Button("CloseButton", new Vector3(6, 3, -0.1f), Vector3.one, help);
 		return Prefab(help);
@@ -203,7 +204,8 @@ public static class Scenes
 		game.m_villainPrefabs = new GameObject[] { villain };
 		game.m_elementsPrefabs = new GameObject[] { villain, Element("Wood", 50, new Vector3(1, 3, 1)), Element("Glass", 30, new Vector3(1, 3, 1)), Element("Rock", 80, new Vector3(2, 2, 1)) };
 
-		GameObject pause = Quad("PauseScreen", Vector3.zero, new Vector3(16, 9, 0), "PauseScreen");
+		GameObject pause = Quad("PauseScreen", Vector3.zero, new Vector3(34, 20, 0), "PauseScreen");
+		pause.AddComponent<BoxCollider>();
 		PauseScreenController pauseController = pause.AddComponent<PauseScreenController>();
 		pauseController.m_buttonAudioClip = game.m_buttonAudioClip;
 		Button("ContinueButton", new Vector3(-4, 0, -0.1f), new Vector3(2, 2, 1), pause);
@@ -213,11 +215,16 @@ public static class Scenes
 		sound.m_texture1 = Texture("SoundOff");
 		pauseController.m_soundButton = sound.gameObject;
 		game.m_pauseScreenPrefab = Prefab(pause);
-		// The rating screens lie turned a quarter about x, so their local y points away from the camera.
-		GameObject rating = Quad("RatingScreen", Vector3.zero, new Vector3(0.5f, 0, 0.3f), "RatingWithAds");
+		// The rating screens lie turned a quarter about x, so their local y points toward the camera
+		// and the game moves them one unit away. The stand-in's boxes do not turn, so their scale is
+		// the 5 x 3 the camera sees, which covers its view at that distance.
+		GameObject rating = Quad("RatingScreen", Vector3.zero, new Vector3(5, 3, 0), "RatingWithAds");
 		rating.transform.rotation = new Quaternion(-0.7071068f, 0, 0, 0.7071068f);
+		rating.AddComponent<BoxCollider>();
 		game.m_ratingScreenPrefab = Prefab(rating);
-		game.m_ratingScreenWithoutAdsPrefab = Prefab(Quad("RatingScreenWithoutAds", Vector3.zero, new Vector3(0.5f, 0, 0.3f), "Rating"));
+		GameObject ratingWithoutAds = Quad("RatingScreenWithoutAds", Vector3.zero, new Vector3(5, 3, 0), "Rating");
+		ratingWithoutAds.AddComponent<BoxCollider>();
+		game.m_ratingScreenWithoutAdsPrefab = Prefab(ratingWithoutAds);
 		game.m_levelCompletedPrefab = Prefab(Quad("LevelCompleted", Vector3.zero, new Vector3(12, 7, 0), "LevelCompleted"));
 		game.m_levelFailedPrefab = Prefab(Quad("LevelFailed", Vector3.zero, new Vector3(12, 7, 0), "LevelFailed"));
 		game.m_helpScreenPrefab = HelpScreen(Vector3.zero);

@@ -7,6 +7,8 @@ public class GameScreenTests
 {
 	static Vector3 CameraPosition { get { return Camera.main.transform.position; } }
 
+	static readonly string[] PullTheBall = { "down SlingBall(Clone)", "move 51 240", "up 51 240" };
+
 	static void WriteLevel(int number, string text)
 	{
 		File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Pack1", "Level" + number + ".txt"), text);
@@ -18,6 +20,7 @@ public class GameScreenTests
 		Play.Start("GamePlay");
 		Play.Do("wait 2", "click PauseButton");
 		Assert.NotNull(Play.Find("PauseScreen(Clone)"));
+		Assert.DoesNotContain("MinionLaunch", Play.Do(PullTheBall));
 		Play.Do("down 600 300", "move 400 300", "up 400 300");
 		Assert.Equal(0, CameraPosition.x);
 
@@ -25,6 +28,7 @@ public class GameScreenTests
 		Assert.Null(Play.Find("PauseScreen(Clone)"));
 		Play.Do("down 600 300", "move 400 300", "up 400 300");
 		Assert.Equal(12, CameraPosition.x, 3);
+		Assert.Contains("MinionLaunch", Play.Do(PullTheBall));
 
 		Play.Do("click PauseButton");
 		Assert.Contains("scene Menu", Play.Do("click MenuButton"));
@@ -154,6 +158,7 @@ public class GameScreenTests
 			Play.Do("wait 2");
 			Assert.NotNull(Play.Find("HelpScreen(Clone)"));
 			Assert.Equal(0, Play.Pref("ShowHelp"));
+			Assert.DoesNotContain("MinionLaunch", Play.Do(PullTheBall));
 			Play.Do("down 600 300", "move 400 300", "up 400 300");
 			Assert.Equal(0, CameraPosition.x);
 
@@ -161,6 +166,7 @@ public class GameScreenTests
 			Assert.Null(Play.Find("HelpScreen(Clone)"));
 			Play.Do("down 600 300", "move 400 300", "up 400 300");
 			Assert.Equal(12, CameraPosition.x, 3);
+			Assert.Contains("MinionLaunch", Play.Do(PullTheBall));
 		}
 	}
 }
