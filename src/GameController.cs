@@ -526,7 +526,9 @@ public class GameController : MonoBehaviour, LevelInfo
 		// works again.
 		m_moveCameraAlongWithBall = false;
 		
-		m_currentSlingBallScript.m_focusObj = null;
+		// After the last ball has died there is no current ball, and the kill still counts.
+		if(m_currentSlingBallScript != null)
+			m_currentSlingBallScript.m_focusObj = null;
 		
 		for(int i=0 ; i < m_villainPrefabs.Length ; i++){
         		GameObject g = m_villainPrefabs[i];

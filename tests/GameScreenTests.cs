@@ -150,6 +150,18 @@ public class GameScreenTests
 	}
 
 	[Fact]
+	public void TheLastBallStillKnocksOutAVillainAfterItsTimeHasRunOut()
+	{
+		WriteLevel(93, "1::1::Villain%-10%-4.25%0%0");
+		Play.Start("GamePlay", false, "CurrentLevel=93");
+		Assert.DoesNotContain("element killed", Play.Do("wait 2", "down SlingBall(Clone)", "move 101 190", "up 101 190", "wait 1"));
+		Assert.Contains("element killed : Villain", Play.Do("wait 1"));
+		Play.Do("wait 5");
+		Assert.NotNull(Play.Find("LevelCompleted(Clone)"));
+		Assert.Null(Play.Find("LevelFailed(Clone)"));
+	}
+
+	[Fact]
 	public void HelpShowsOnceOverThePausedGameAndCloseOrEscapeResumes()
 	{
 		foreach (string close in new string[] { "click CloseButton", "key Escape" })
