@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System;
 using System.IO;
+using System.Globalization;
 using System.Collections;
 
 
@@ -372,7 +373,7 @@ public class GameController : MonoBehaviour, LevelInfo
         	if(i == 0){
         		m_nSlingBalls = Convert.ToInt32(localString);
         	}else if(i == 1){
-        		m_timeToDie = Convert.ToInt32(localString);
+        		m_timeToDie = (float)Convert.ToDouble(localString, CultureInfo.InvariantCulture);
 			}else{
 	        	
 	        	string[] subString = localString.Split(new string[]{"%"}, StringSplitOptions.RemoveEmptyEntries);
@@ -381,11 +382,11 @@ public class GameController : MonoBehaviour, LevelInfo
 	        	if(subString.Length == 5){
 	        		string elementTag = subString[0];
 		        	Vector3 v = Vector3.zero;
-		        	v.x = (float)Convert.ToDouble(subString[1]);
-		        	v.y = (float)Convert.ToDouble(subString[2]);
-		        	v.z = (float)Convert.ToDouble(subString[3]);
+		        	v.x = (float)Convert.ToDouble(subString[1], CultureInfo.InvariantCulture);
+		        	v.y = (float)Convert.ToDouble(subString[2], CultureInfo.InvariantCulture);
+		        	v.z = (float)Convert.ToDouble(subString[3], CultureInfo.InvariantCulture);
 		        	
-		        	float rotation = (float)Convert.ToDouble(subString[4]);
+		        	float rotation = (float)Convert.ToDouble(subString[4], CultureInfo.InvariantCulture);
 		        	
 					Debug.Log("elementTag = "+elementTag);
 	        		//Got the data, now instantiate
@@ -434,7 +435,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		if(locals != null){
 			levelString += levelString + m_numberOfSlingBallsToSave;  
 			
-			levelString += "::"+m_timeToDie;
+			levelString += "::"+m_timeToDie.ToString(CultureInfo.InvariantCulture);
 			
 			Transform[] allLevelObjects = locals.GetComponentsInChildren<Transform>();
 			
@@ -454,7 +455,7 @@ public class GameController : MonoBehaviour, LevelInfo
 				if(levelString.Length != 0)
 					levelString += "::";
 				
-				levelString += g.tag +""+"%"+g.transform.position.x +"%"+g.transform.position.y+"%"+g.transform.position.z+"%"+g.transform.rotation.z;
+				levelString += g.tag +""+"%"+g.transform.position.x.ToString(CultureInfo.InvariantCulture) +"%"+g.transform.position.y.ToString(CultureInfo.InvariantCulture)+"%"+g.transform.position.z.ToString(CultureInfo.InvariantCulture)+"%"+g.transform.rotation.z.ToString(CultureInfo.InvariantCulture);
 			}
 		}
 		

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -144,9 +145,22 @@ public class GameScreenTests
 		Play.Start("GamePlay");
 		string level1 = Play.Do("level").Trim().Split('\n')[^1];
 		Assert.Equal("3::4::Villain%-6%-4.25%0%0::Villain%-6%-2.75%0%0::Wood%0%-3.5%0%0", level1);
-		WriteLevel(92, level1.Replace("Wood%0%-3.5%0%0", "Rock%2%-4%0%0.5"));
+		WriteLevel(92, "3::4.5::Rock%2%-4%0%0.5");
 		Play.Start("GamePlay", false, "CurrentLevel=92");
-		Assert.EndsWith("Rock%2%-4%0%0.5", Play.Do("level").Trim());
+		Assert.Equal("3::4.5::Rock%2%-4%0%0.5", Play.Do("level").Trim().Split('\n')[^1]);
+
+		// On a device whose locale writes a decimal comma, level 1 is read and written the same.
+		Play.Start("Levels");
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Play.Do("click Button0_1", "wait 1");
+			Assert.Equal(level1, Play.Do("level").Trim().Split('\n')[^1]);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+		}
 	}
 
 	[Fact]
