@@ -409,9 +409,11 @@ public class GameController : MonoBehaviour, LevelInfo
 	        		}
 	        		// The stored rotation is the raw quaternion z component, not degrees.
 	        		// GetAsString writes rotation.z back the same way, so saving and loading keep
-	        		// the value.
+	        		// the value. w keeps the quaternion unit length, so the engine does not
+	        		// normalize z away.
 	        		Quaternion locaRotationl = instalnce.transform.rotation;
 	        		locaRotationl.z = rotation;
+	        		locaRotationl.w = Mathf.Sqrt(1 - locaRotationl.x * locaRotationl.x - locaRotationl.y * locaRotationl.y - rotation * rotation);
 	        		
 	        		GameObject t = (GameObject) Instantiate((UnityEngine.Object)instalnce,v,locaRotationl);
 					t.transform.parent = m_levelElementsContainer.transform;

@@ -114,6 +114,7 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Abs(float f) { return Math.Abs(f); }
+		public static float Sqrt(float f) { return (float) Math.Sqrt(f); }
 	}
 
 	public static class Random
