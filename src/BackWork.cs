@@ -44,12 +44,12 @@ public class BackWork : MonoBehaviour
 		{
 			string textFileData = string.Empty;
 			TextAsset textAsset = (TextAsset) Resources.Load(atlasJSONs[i], typeof (TextAsset)); 
-			StringReader file = new StringReader(textAsset.text);
+			StringReader file = textAsset == null ? null : new StringReader(textAsset.text);
 			
 			if (file == null)
 		 	{
 				Debug.Log("puzzles.txt not found or not readable");
-		 		return;
+		 		continue;
 		 	}
 			
 			// read all file

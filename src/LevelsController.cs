@@ -63,7 +63,7 @@ public class LevelsController : MonoBehaviour {
 		{
 			m_xStartX = m_xStartX - m_distanceBetweenLevelScreens * 2;
 		}
-		else if( nExistingPackage > 10 )
+		else if( nExistingPackage >= 10 )
 		{
 			m_xStartX = m_xStartX - m_distanceBetweenLevelScreens;
 		}

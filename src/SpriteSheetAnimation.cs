@@ -51,6 +51,10 @@ public class SpriteSheetAnimation : MonoBehaviour
 	// Create the offset and size properties.
 	void createOffsetsAndSizes() 
 	{
+		convertedSizes.Clear();
+		convertedOffsets.Clear();
+		lastFrameIndex = -1;
+		
 		BackWork back = GameObject.Find ("BackWork").GetComponent<BackWork>();
 		
 		// atlas meta data
