@@ -15,6 +15,12 @@ public class GameScreenTests
 		File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "Pack1", "Level" + number + ".txt"), text);
 	}
 
+	// The level as the host's level command prints it, after the game's own log lines.
+	static string Level()
+	{
+		return Play.Do("level").Trim().Split('\n')[^1];
+	}
+
 	[Fact]
 	public void PauseStopsTheGameUntilContinueAndMenuButtonLeaves()
 	{
@@ -140,14 +146,14 @@ public class GameScreenTests
 		Play.Start("GamePlay", false, "CurrentLevel=0");
 		Assert.Contains("Level:0", Play.Find("LevelText").GetComponent<TextMesh>().text);
 		Assert.Equal(4, Camera.main.transform.childCount - 2);
-		Assert.Equal("3::4", Play.Do("level").Trim().Split('\n')[^1]);
+		Assert.Equal("3::4", Level());
 
 		Play.Start("GamePlay");
-		string level1 = Play.Do("level").Trim().Split('\n')[^1];
+		string level1 = Level();
 		Assert.Equal("3::4::Villain%-6%-4.25%0%0::Villain%-6%-2.75%0%0::Wood%0%-3.5%0%0", level1);
 		WriteLevel(92, "3::4.5::Rock%2%-4%0%0.5");
 		Play.Start("GamePlay", false, "CurrentLevel=92");
-		Assert.Equal("3::4.5::Rock%2%-4%0%0.5", Play.Do("level").Trim().Split('\n')[^1]);
+		Assert.Equal("3::4.5::Rock%2%-4%0%0.5", Level());
 
 		// On a device whose locale writes a decimal comma, level 1 is read and written the same.
 		Play.Start("Levels");
@@ -155,7 +161,7 @@ public class GameScreenTests
 		try
 		{
 			Play.Do("click Button0_1", "wait 1");
-			Assert.Equal(level1, Play.Do("level").Trim().Split('\n')[^1]);
+			Assert.Equal(level1, Level());
 		}
 		finally
 		{
