@@ -98,12 +98,12 @@ public class GameController : MonoBehaviour, LevelInfo
 		// at x + 3.6. They are parented to the camera so they stay on screen. They are kinematic
 		// and without colliders until CreateSlingBall takes them.
 		for(int i=0;i<m_nSlingBalls;i++){
-			GameObject temp = (GameObject) Instantiate((UnityEngine.Object)m_slingBallPrefab,new Vector3(m_startSlingPointForDisplay.x+1.8f*i, m_startSlingPointForDisplay.y , m_startSlingPointForDisplay.z) , m_slingBallPrefab.transform.rotation);
-			temp.rigidbody.isKinematic = true;
-			temp.transform.parent = Camera.main.transform;
-			temp.GetComponent<SlingBall>().SetDisplayOnly(true);
-			temp.collider.enabled = false;
-			m_slingballs.Add(temp);
+			GameObject slingBall = (GameObject) Instantiate((UnityEngine.Object)m_slingBallPrefab,new Vector3(m_startSlingPointForDisplay.x+1.8f*i, m_startSlingPointForDisplay.y , m_startSlingPointForDisplay.z) , m_slingBallPrefab.transform.rotation);
+			slingBall.rigidbody.isKinematic = true;
+			slingBall.transform.parent = Camera.main.transform;
+			slingBall.GetComponent<SlingBall>().SetDisplayOnly(true);
+			slingBall.collider.enabled = false;
+			m_slingballs.Add(slingBall);
 		} 
 		
 		CreateSlingBall();
@@ -312,9 +312,9 @@ public class GameController : MonoBehaviour, LevelInfo
 		// All buttons are released, wherever the finger lifted, so none stays pressed.
 		GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
 		for(int i=0;i<buttons.Length;i++){
-			ButtonState temp = buttons[i].GetComponent<ButtonState>();
-			if(temp != null){
-				temp.TouchUp();
+			ButtonState buttonState = buttons[i].GetComponent<ButtonState>();
+			if(buttonState != null){
+				buttonState.TouchUp();
 			}
 		}
 			
@@ -324,9 +324,9 @@ public class GameController : MonoBehaviour, LevelInfo
 	{
 		GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
 		for(int i=0;i<buttons.Length;i++){
-			ButtonState temp = buttons[i].GetComponent<ButtonState>();
-			if(temp != null){
-				temp.TouchUp();
+			ButtonState buttonState = buttons[i].GetComponent<ButtonState>();
+			if(buttonState != null){
+				buttonState.TouchUp();
 			}
 		}
 	}
@@ -399,11 +399,11 @@ public class GameController : MonoBehaviour, LevelInfo
 	        			}
 	        		}
 	        		
-	        		GameObject instalnce = null;
+	        		GameObject elementPrefab = null;
 	        		for(int j=0 ; j < m_elementsPrefabs.Length ; j++){
 	        			GameObject g = m_elementsPrefabs[j];
 	        			if(g.tag == elementTag){
-	        				 instalnce = m_elementsPrefabs[j];
+	        				 elementPrefab = m_elementsPrefabs[j];
 	        				break;
 	        			}
 	        		}
@@ -411,14 +411,14 @@ public class GameController : MonoBehaviour, LevelInfo
 	        		// GetAsString writes rotation.z back the same way, so saving and loading keep
 	        		// the value. w keeps the quaternion unit length, so the engine does not
 	        		// normalize z away.
-	        		Quaternion locaRotationl = instalnce.transform.rotation;
-	        		locaRotationl.z = rotation;
-	        		locaRotationl.w = Mathf.Sqrt(1 - locaRotationl.x * locaRotationl.x - locaRotationl.y * locaRotationl.y - rotation * rotation);
+	        		Quaternion localRotation = elementPrefab.transform.rotation;
+	        		localRotation.z = rotation;
+	        		localRotation.w = Mathf.Sqrt(1 - localRotation.x * localRotation.x - localRotation.y * localRotation.y - rotation * rotation);
 	        		
-	        		GameObject t = (GameObject) Instantiate((UnityEngine.Object)instalnce,v,locaRotationl);
-					t.transform.parent = m_levelElementsContainer.transform;
+	        		GameObject element = (GameObject) Instantiate((UnityEngine.Object)elementPrefab,v,localRotation);
+					element.transform.parent = m_levelElementsContainer.transform;
 					
-					m_totalPoints += (int)t.GetComponent<Element>().m_points;
+					m_totalPoints += (int)element.GetComponent<Element>().m_points;
 	        		
 	        	}else{
 	        		Debug.Log("Some thing wrong in the creation of this level");
@@ -432,14 +432,14 @@ public class GameController : MonoBehaviour, LevelInfo
 	public string GetAsString(){
 		
 		string levelString = string.Empty;
-		GameObject locals = GameObject.Find("LevelElements");
+		GameObject levelElements = GameObject.Find("LevelElements");
 		
-		if(locals != null){
+		if(levelElements != null){
 			levelString += levelString + m_numberOfSlingBallsToSave;  
 			
 			levelString += "::"+m_timeToDie.ToString(CultureInfo.InvariantCulture);
 			
-			Transform[] allLevelObjects = locals.GetComponentsInChildren<Transform>();
+			Transform[] allLevelObjects = levelElements.GetComponentsInChildren<Transform>();
 			
 			// The container itself and its SubCollider children are skipped. The output uses the
 			// same format that LoadLevel reads.
@@ -654,10 +654,10 @@ public class GameController : MonoBehaviour, LevelInfo
 		Vector3 v1 = Camera.main.transform.position.normalized;
 		Vector3 vAppPosition = Camera.main.transform.position - v1;
 		
-		GameObject l_levelCompledteObj = (GameObject) Instantiate((UnityEngine.Object)m_levelCompletedPrefab,
+		GameObject l_levelCompletedObj = (GameObject) Instantiate((UnityEngine.Object)m_levelCompletedPrefab,
 					Camera.main.transform.position, Camera.main.transform.rotation * m_levelCompletedPrefab.transform.rotation );
-		l_levelCompledteObj.transform.Translate(0,1.5f,16.5f);
-		l_levelCompledteObj.transform.parent = Camera.main.transform;
+		l_levelCompletedObj.transform.Translate(0,1.5f,16.5f);
+		l_levelCompletedObj.transform.parent = Camera.main.transform;
 					
 	}
 	

@@ -26,7 +26,7 @@ public class LevelsController : MonoBehaviour {
 	
 	private bool			m_bTrackMouse = false;
 	
-	private float			m_xStartX = 0f;
+	private float			m_startX = 0f;
 	
 	private float 			m_movingSpeed = 0.02f;
 	private float			previousX = -100f;
@@ -43,37 +43,37 @@ public class LevelsController : MonoBehaviour {
 	//**********************************************
 	private void Start () 
 	{
-		int 	nExistingPackage = 0;
+		int 	nCompletedLevels = 0;
 		int 	nCurrentPackage = PlayerPrefs.GetInt( "LevelsPack", 1 );
 		int 	nLevelInUse =  PlayerPrefs.GetInt( "CurrentLevel", 1 );
 		
 		// Get completed levels in Pack1
 		if( nCurrentPackage == 1 )
-			nExistingPackage = PlayerPrefs.GetInt( "LevelsCompletedInPack1", 0 );
+			nCompletedLevels = PlayerPrefs.GetInt( "LevelsCompletedInPack1", 0 );
 		
 		// Adjust start position
-		if( nExistingPackage > 30 )
+		if( nCompletedLevels > 30 )
 		{
 			// Start on the page holding the first unfinished level, pages being ten levels wide:
 			// 25 completed gives an offset of -2 pages, showing levels 21-30. Levels past 40 still
 			// use offset -3, so more than four pages need another branch.
-			m_xStartX = m_xStartX - m_distanceBetweenLevelScreens * 3;
+			m_startX = m_startX - m_distanceBetweenLevelScreens * 3;
 		}
-		else if( nExistingPackage > 20 )
+		else if( nCompletedLevels > 20 )
 		{
-			m_xStartX = m_xStartX - m_distanceBetweenLevelScreens * 2;
+			m_startX = m_startX - m_distanceBetweenLevelScreens * 2;
 		}
-		else if( nExistingPackage >= 10 )
+		else if( nCompletedLevels >= 10 )
 		{
-			m_xStartX = m_xStartX - m_distanceBetweenLevelScreens;
+			m_startX = m_startX - m_distanceBetweenLevelScreens;
 		}
 		
 		
-		// Page i sits at m_xStartX + i * m_distanceBetweenLevelScreens. With a spacing of 1 and an
+		// Page i sits at m_startX + i * m_distanceBetweenLevelScreens. With a spacing of 1 and an
 		// offset of -2, page 2 lands at x = 0, the position TouchUpAt treats as centred.
 		for( int i = 0; i < m_levelImages.Length; i++ )
 		{
-			m_levelImages[i].transform.position = new Vector3( m_xStartX + m_distanceBetweenLevelScreens * i, m_levelImages[i].transform.position.y, m_levelImages[i].transform.position.z );
+			m_levelImages[i].transform.position = new Vector3( m_startX + m_distanceBetweenLevelScreens * i, m_levelImages[i].transform.position.y, m_levelImages[i].transform.position.z );
 		
 			// Apply appropriate textures
 			for( int j = 1; j <= 10; j++ )
@@ -88,7 +88,7 @@ public class LevelsController : MonoBehaviour {
 				// wrong button.
 				button.name = "Button" + i + "_" + j;
 				
-				SetImageForLevelButton( button, i * 10 + j, nExistingPackage ); 
+				SetImageForLevelButton( button, i * 10 + j, nCompletedLevels ); 
 				
 				// Handle stars
 				GameObject star1 = button.transform.Find( "Star1" ).gameObject;	

@@ -160,10 +160,10 @@ public class PauseScreenController : MonoBehaviour {
 		GameObject[] buttonObjects = GameObject.FindGameObjectsWithTag( "Button" );
 		for( int i = 0; i < buttonObjects.Length; i++ )
 		{
-			ButtonState buttonState1 = buttonObjects[i].GetComponent<ButtonState>();
-			if( buttonState1 != null )
+			ButtonState buttonState = buttonObjects[i].GetComponent<ButtonState>();
+			if( buttonState != null )
 			{
-				buttonState1.TouchUp();
+				buttonState.TouchUp();
 			}
 		}
 	}

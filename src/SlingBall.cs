@@ -27,7 +27,7 @@ public class SlingBall : MonoBehaviour
 	private Vector3 m_MousePos;
 	private Vector3 m_ScreenMouse;
 	private Vector3 m_MouseOffset;
-	private bool m_tagBool;
+	private bool m_bPressed;
 	
 	private bool m_bDisplayOnly = true;
 	
@@ -133,7 +133,7 @@ public class SlingBall : MonoBehaviour
 		{
 			// Only a press that hits an object tagged MainCharacter arms the release. The drag
 			// moves this transform, whichever object was hit.
-			m_tagBool 			= true;
+			m_bPressed 			= true;
 			m_focusObj 			= hit.transform.gameObject;
 		}
 	}
@@ -197,7 +197,7 @@ public class SlingBall : MonoBehaviour
 	private void TouchUpAt( Vector3 position )
     {
 		// A release without an armed press does nothing.
-		if (m_tagBool) {
+		if (m_bPressed) {
 			m_sphereCollider.radius = 0.4f;
 				// apply force
 			gameObject.rigidbody.constraints = RigidbodyConstraints.FreezePositionZ;
@@ -205,18 +205,17 @@ public class SlingBall : MonoBehaviour
 				gameObject.rigidbody.useGravity = true;
 				gameObject.rigidbody.mass = 2.0f;
 				
-				// This local shadows the m_Dist field. Because the force is the offset times its
-				// own length times 46, it grows with the square of the stretch: a pull of 12 gives
-				// a force of 12 × 12 × 46 = 6624.
-				float m_Dist = Vector3.Distance (transform.position, 
+				// Because the force is the offset times its own length times 46, it grows with the
+				// square of the stretch: a pull of 12 gives a force of 12 × 12 × 46 = 6624.
+				float distance = Vector3.Distance (transform.position, 
 				                                 m_slingTiePoint1.transform.position);
 				Vector3 forceVect = m_slingTiePoint1.transform.position - transform.position;
-				rigidbody.AddForce (forceVect * m_Dist * 46f);
+				rigidbody.AddForce (forceVect * distance * 46f);
 				
 				Vector.ZeroPointsInLine(m_line);
 				Vector.DrawLine3D(m_line);
 				
-				m_tagBool = false;
+				m_bPressed = false;
 				
 				// Invoke looks the method up by name, so renaming AskToCreateNew breaks this call.
 				Invoke("AskToCreateNew", m_timeToDie);
