@@ -95,7 +95,7 @@ public class BackWork : MonoBehaviour
 							long wframe = (long) frameInfo["w"];
 							long hframe = (long) frameInfo["h"];
 							
-							textureFileInfo.m_frame = new Rect((float) xframe, (float) yframe, (float) wframe, (float) hframe); 
+							textureFileInfo.m_frame = new Rect(xframe, yframe, wframe, hframe); 
 						}
 						
 						textureAtlasInfo.m_files.Add(textureFileInfo);
@@ -114,7 +114,7 @@ public class BackWork : MonoBehaviour
 						long wFile = (long) metaFile["w"];
 						long hFile = (long) metaFile["h"];
 					
-						textureAtlasInfo.m_size = new Vector2((float) wFile, (float) hFile); 
+						textureAtlasInfo.m_size = new Vector2(wFile, hFile); 
 					}
 				}
 			}

@@ -83,7 +83,6 @@ public class GameController : MonoBehaviour, LevelInfo
 			m_bCreateLevel = true;
 		
 		if(!m_bCreateLevel){
-			int levelPack = PreviewLabs.PlayerPrefs.GetInt("LevelsPack", 1);
 			m_currentLevel = PreviewLabs.PlayerPrefs.GetInt("CurrentLevel", 1);
 			LoadLevel("Pack1/Level"+m_currentLevel);
 			m_levelTextMesh.text = "Level:"+m_currentLevel;
@@ -98,7 +97,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		// at x + 3.6. They are parented to the camera so they stay on screen. They are kinematic
 		// and without colliders until CreateSlingBall takes them.
 		for(int i=0;i<m_nSlingBalls;i++){
-			GameObject slingBall = (GameObject) Instantiate((UnityEngine.Object)m_slingBallPrefab,new Vector3(m_startSlingPointForDisplay.x+1.8f*i, m_startSlingPointForDisplay.y , m_startSlingPointForDisplay.z) , m_slingBallPrefab.transform.rotation);
+			GameObject slingBall = (GameObject) Instantiate(m_slingBallPrefab,new Vector3(m_startSlingPointForDisplay.x+1.8f*i, m_startSlingPointForDisplay.y , m_startSlingPointForDisplay.z) , m_slingBallPrefab.transform.rotation);
 			slingBall.rigidbody.isKinematic = true;
 			slingBall.transform.parent = Camera.main.transform;
 			slingBall.GetComponent<SlingBall>().SetDisplayOnly(true);
@@ -127,7 +126,7 @@ public class GameController : MonoBehaviour, LevelInfo
 			PreviewLabs.PlayerPrefs.Flush();
 			m_bPause = true;
 			
-			GameObject helpScreen = (GameObject) Instantiate((UnityEngine.Object)m_helpScreenPrefab,
+			GameObject helpScreen = (GameObject) Instantiate(m_helpScreenPrefab,
 				Camera.main.transform.position, Camera.main.transform.rotation * m_helpScreenPrefab.transform.rotation );
 			helpScreen.transform.Translate(0,0,16.6f);
 			helpScreen.transform.parent = Camera.main.transform;
@@ -145,8 +144,6 @@ public class GameController : MonoBehaviour, LevelInfo
 		{
 			m_bPause = true;
 			
-			Vector3 v1 = Camera.main.transform.position.normalized;
-			Vector3 vAppPosition = Camera.main.transform.position - v1;
 			GameObject  pauseScreen = null;
 			
 			//Show ads
@@ -154,13 +151,13 @@ public class GameController : MonoBehaviour, LevelInfo
 			{
 				// The back and menu keys show the rating screen, with the ad version only when
 				// apps are listed.
-				pauseScreen = (GameObject) Instantiate((UnityEngine.Object)m_ratingScreenPrefab,
+				pauseScreen = (GameObject) Instantiate(m_ratingScreenPrefab,
 					Camera.main.transform.position, Camera.main.transform.rotation * m_ratingScreenPrefab.transform.rotation );
 			}
 			else
 			{
 				
-				pauseScreen = (GameObject) Instantiate((UnityEngine.Object)m_ratingScreenWithoutAdsPrefab,
+				pauseScreen = (GameObject) Instantiate(m_ratingScreenWithoutAdsPrefab,
 					Camera.main.transform.position, Camera.main.transform.rotation * m_ratingScreenPrefab.transform.rotation );
 			}
 			pauseScreen.transform.Translate(0,m_xFarFromCameraForRating,0.5f);
@@ -295,10 +292,7 @@ public class GameController : MonoBehaviour, LevelInfo
 						//Handle Pause Situation
 						m_bPause = true;
 						
-						Vector3 v1 = Camera.main.transform.position.normalized;
-						Vector3 vAppPosition = Camera.main.transform.position - v1;
-						
-						GameObject pauseScreen = (GameObject) Instantiate((UnityEngine.Object)m_pauseScreenPrefab,
+						GameObject pauseScreen = (GameObject) Instantiate(m_pauseScreenPrefab,
 							Camera.main.transform.position, Camera.main.transform.rotation * m_pauseScreenPrefab.transform.rotation );
 						pauseScreen.transform.Translate(0,0,16.6f);
 						
@@ -337,14 +331,14 @@ public class GameController : MonoBehaviour, LevelInfo
 		TextAsset textAsset = (TextAsset) Resources.Load(level, typeof(TextAsset));
 		 if (textAsset == null)
         {
-            Debug.Log (string.Empty +level+".txt not found or not readable");
+            Debug.Log (level+".txt not found or not readable");
             return false;
         }
 
         StringReader reader = new StringReader(textAsset.text);
 		if (reader == null)
         {
-            Debug.Log(string.Empty +level+".txt not found or not readable");
+            Debug.Log(level+".txt not found or not readable");
             return false;
         }
 
@@ -365,7 +359,6 @@ public class GameController : MonoBehaviour, LevelInfo
         
         for(int i=0;i<mainGroup.Length;i++){
         	
-        	ArrayList munnows = new ArrayList();
         	string localString = mainGroup[i];
         	
         	Debug.Log(localString);
@@ -415,7 +408,7 @@ public class GameController : MonoBehaviour, LevelInfo
 	        		localRotation.z = rotation;
 	        		localRotation.w = Mathf.Sqrt(1 - localRotation.x * localRotation.x - localRotation.y * localRotation.y - rotation * rotation);
 	        		
-	        		GameObject element = (GameObject) Instantiate((UnityEngine.Object)elementPrefab,v,localRotation);
+	        		GameObject element = (GameObject) Instantiate(elementPrefab,v,localRotation);
 					element.transform.parent = m_levelElementsContainer.transform;
 					
 					m_totalPoints += (int)element.GetComponent<Element>().m_points;
@@ -435,7 +428,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		GameObject levelElements = GameObject.Find("LevelElements");
 		
 		if(levelElements != null){
-			levelString += levelString + m_numberOfSlingBallsToSave;  
+			levelString += m_numberOfSlingBallsToSave;  
 			
 			levelString += "::"+m_timeToDie.ToString(CultureInfo.InvariantCulture);
 			
@@ -457,7 +450,7 @@ public class GameController : MonoBehaviour, LevelInfo
 				if(levelString.Length != 0)
 					levelString += "::";
 				
-				levelString += g.tag +""+"%"+g.transform.position.x.ToString(CultureInfo.InvariantCulture) +"%"+g.transform.position.y.ToString(CultureInfo.InvariantCulture)+"%"+g.transform.position.z.ToString(CultureInfo.InvariantCulture)+"%"+g.transform.rotation.z.ToString(CultureInfo.InvariantCulture);
+				levelString += g.tag +"%"+g.transform.position.x.ToString(CultureInfo.InvariantCulture) +"%"+g.transform.position.y.ToString(CultureInfo.InvariantCulture)+"%"+g.transform.position.z.ToString(CultureInfo.InvariantCulture)+"%"+g.transform.rotation.z.ToString(CultureInfo.InvariantCulture);
 			}
 		}
 		
@@ -604,7 +597,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		
 		m_bGameOver = true;
 		
-		GameObject l_levelFailed = (GameObject) Instantiate((UnityEngine.Object)m_levelFailedPrefab,
+		GameObject l_levelFailed = (GameObject) Instantiate(m_levelFailedPrefab,
 			Camera.main.transform.position, Camera.main.transform.rotation * m_levelFailedPrefab.transform.rotation );
 		
 		l_levelFailed.transform.Translate(0,1.5f,16.5f);
@@ -651,10 +644,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		PreviewLabs.PlayerPrefs.Flush();
 		
 		
-		Vector3 v1 = Camera.main.transform.position.normalized;
-		Vector3 vAppPosition = Camera.main.transform.position - v1;
-		
-		GameObject l_levelCompletedObj = (GameObject) Instantiate((UnityEngine.Object)m_levelCompletedPrefab,
+		GameObject l_levelCompletedObj = (GameObject) Instantiate(m_levelCompletedPrefab,
 					Camera.main.transform.position, Camera.main.transform.rotation * m_levelCompletedPrefab.transform.rotation );
 		l_levelCompletedObj.transform.Translate(0,1.5f,16.5f);
 		l_levelCompletedObj.transform.parent = Camera.main.transform;

@@ -45,7 +45,6 @@ public class LevelsController : MonoBehaviour {
 	{
 		int 	nCompletedLevels = 0;
 		int 	nCurrentPackage = PlayerPrefs.GetInt( "LevelsPack", 1 );
-		int 	nLevelInUse =  PlayerPrefs.GetInt( "CurrentLevel", 1 );
 		
 		// Get completed levels in Pack1
 		if( nCurrentPackage == 1 )
@@ -309,7 +308,6 @@ public class LevelsController : MonoBehaviour {
 						Debug.Log( "Inside 3" );
 						int		nCompletedLevels = 0;
 						int 	nPackageToPlay = PlayerPrefs.GetInt( "LevelsPack", 1 );
-						int 	nLevelInUse =  PlayerPrefs.GetInt( "CurrentLevel", 1 );
 						
 						// Get completed levels in Pack1
 						if( nPackageToPlay == 1 )

@@ -142,9 +142,6 @@ public class SlingBall : MonoBehaviour
     {
 		if (m_focusObj)
 		{
-			Vector2 pos;
-			pos = Camera.main.ScreenToWorldPoint(new Vector3(position.x, position.y, 0.0f));
-			
 			m_MousePos = position;
 	       	// The depth is the camera-to-ball z distance, so the world point lands on the ball's z
 	       	// plane.
